@@ -159,7 +159,7 @@ public class Highscore : MonoBehaviour {
 		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_ad_purchase_request", OnInAppRequest);
 		
 		SmartBottom();
-		B1Show();
+		B2Show();
 
 
 		Global.social_game = 2; // отключил вконтакте
@@ -443,6 +443,18 @@ public class Highscore : MonoBehaviour {
 			return;
 			
 		}
+		if (Global.star_send)
+		{
+			StartCoroutine(PostScore(Global.vk_name, Global.vk_id, Global.vk_photo, Global.num_score, Global.num_monet, Global.num_visits));
+			Global.star_send = false;
+		}
+	}
+
+	void OnGUI() {
+		GameStateGUI();
+		if (menu_show == 1) GUI.Window(0, new Rect(windowRect.x, windowRect.y, windowWidth, windowHeight), DoMyWindow, WindowTitel);
+		if (menu_show == 2) GUI.Window(1, new Rect(windowRect.x, windowRect.y, 600, windowHeight), DoMyShop, str_windows);
+		if (menu_show == 3) GUI.Window(2, new Rect(windowRect.x, windowRect.y, 600, windowHeight), DoMyFrendsPriz, str_windows);
 	}
 
 	
