@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,11 +10,12 @@ using Xunit;
 // Starts the game as the example does, on a fresh score server stand-in.
 public abstract class GameTest
 {
+	static readonly Dictionary<FieldInfo, object> globals = typeof(Global).GetFields().ToDictionary(f => f, f => f.GetValue(null));
 	protected readonly ScoreServer server = new ScoreServer(0, Scenes.Secret);
 
 	protected void Start(bool android = false, int level = 0, string url = null)
 	{
-		typeof(Global).TypeInitializer.Invoke(null, null);
+		foreach (var global in globals) global.Key.SetValue(null, global.Value is Array array ? array.Clone() : global.Value);
 		Engine.Echo = false;
 		UnityEngine.Random.InitState(7);
 		Scenes.Start(android, url ?? server.Url);
