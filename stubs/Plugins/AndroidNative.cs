@@ -85,7 +85,7 @@ public class GooglePlayConnection : EventDispatcher
 public class GooglePlayManager : EventDispatcher
 {
 	public GPPlayer player = new GPPlayer();
-	public readonly Dictionary<string, int> scores = new Dictionary<string, int>();
+	readonly Dictionary<string, int> scores = new Dictionary<string, int>();
 
 	public void SubmitScoreById(string leaderboardId, int score)
 	{

@@ -63,6 +63,7 @@ namespace UnityEngine
 			T c = new T();
 			c.gameObject = this;
 			components.Add(c);
+			Engine.version++;
 			return c;
 		}
 
@@ -189,7 +190,7 @@ namespace UnityEngine
 		public static Action<int> BuildLevel;
 		internal static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static int frame, levelToLoad = -1;
+		internal static int frame, levelToLoad = -1, version;
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		public static void Log(string line)
@@ -202,6 +203,7 @@ namespace UnityEngine
 		public static GameObject Prefab(GameObject go)
 		{
 			foreach (Transform t in go.transform.Tree()) { t.gameObject.asset = true; scene.Remove(t.gameObject); }
+			version++;
 			return go;
 		}
 
@@ -291,6 +293,7 @@ namespace UnityEngine
 				t.gameObject.destroyed = true;
 				scene.Remove(t.gameObject);
 			}
+			version++;
 			go.transform.parent = null;
 		}
 
@@ -308,6 +311,7 @@ namespace UnityEngine
 				copy.gameObject = go;
 				copy.Cloned();
 				go.components.Add(copy);
+				version++;
 			}
 			foreach (Transform child in original.children.ToList()) Clone(child, go.transform);
 			return go;

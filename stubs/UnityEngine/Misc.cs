@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static float time;
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	// The host sets the pointer (screen pixels, bottom-left origin), the button and the held keys.
 	public static class Input
@@ -68,7 +68,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { WindowsPlayer, WebGLPlayer, Android }
+	public enum RuntimePlatform { WindowsPlayer, Android }
 
 	public static class Application
 	{
@@ -145,24 +145,23 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { Debug.Log("sound " + clip.name); }
 	}
 
+	// Nothing in these scripts stores a pref, so every key reads its default.
 	public static class PlayerPrefs
 	{
-		public static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-		public static int GetInt(string key, int defaultValue = 0) { return ints.TryGetValue(key, out int v) ? v : defaultValue; }
+		public static int GetInt(string key, int defaultValue = 0) { return defaultValue; }
 	}
 
 	// The Java side is not here: a call is logged, and its answers come back as SendMessage.
 	public class AndroidJavaObject
 	{
-		readonly string className;
+		protected readonly string className;
 		public AndroidJavaObject(string className) { this.className = className; }
 		public void Call(string methodName, params object[] args) { Debug.Log("java " + className + "." + methodName + "(" + string.Join(", ", args) + ")"); }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		readonly string className;
-		public AndroidJavaClass(string className) : base(className) { this.className = className; }
+		public AndroidJavaClass(string className) : base(className) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return (T)(object)new AndroidJavaObject(className); }
 	}
 

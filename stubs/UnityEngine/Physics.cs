@@ -62,15 +62,14 @@ namespace UnityEngine
 		public static float gravity = -9.81f;
 
 		static List<Collider2D> all;
-		static int allFrame = -1, allCount;
+		static int allVersion = -1;
 
 		static IEnumerable<Collider2D> Colliders()
 		{
-			if (all == null || allFrame != Engine.frame || allCount != Engine.scene.Count)
+			if (allVersion != Engine.version)
 			{
 				all = Engine.scene.SelectMany(g => g.components.OfType<Collider2D>()).ToList();
-				allFrame = Engine.frame;
-				allCount = Engine.scene.Count;
+				allVersion = Engine.version;
 			}
 			return all.Where(c => c.enabled && !c.gameObject.destroyed && c.gameObject.activeInHierarchy);
 		}
