@@ -41,7 +41,6 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool asset;
 		public string tag = "Untagged";
 		public int layer;
 		public bool activeSelf { get; private set; } = true;
@@ -202,15 +201,21 @@ namespace UnityEngine
 		// Makes an object and its children a prefab asset: out of the scene, cloned by Instantiate.
 		public static GameObject Prefab(GameObject go)
 		{
-			foreach (Transform t in go.transform.Tree()) { t.gameObject.asset = true; scene.Remove(t.gameObject); }
+			foreach (Transform t in go.transform.Tree()) scene.Remove(t.gameObject);
 			version++;
 			return go;
 		}
 
-		public static void Reset()
+		static void ClearScene()
 		{
 			foreach (GameObject go in scene.ToList()) Kill(go);
-			scene.Clear(); destroys.Clear(); coroutines.Clear(); Logs.Clear();
+			scene.Clear(); destroys.Clear(); coroutines.Clear();
+		}
+
+		public static void Reset()
+		{
+			ClearScene();
+			Logs.Clear();
 			Time.time = 0; frame = 0; levelToLoad = -1; QuitRequested = false;
 			Input.Reset();
 			Application.platform = RuntimePlatform.WindowsPlayer;
@@ -218,8 +223,7 @@ namespace UnityEngine
 
 		public static void LoadLevel(int level)
 		{
-			foreach (GameObject go in scene.ToList()) Kill(go);
-			scene.Clear(); coroutines.Clear(); destroys.Clear();
+			ClearScene();
 			Application.loadedLevel = level;
 			Log("level " + level);
 			BuildLevel(level);
