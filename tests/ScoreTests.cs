@@ -78,8 +78,10 @@ public class ScoreTests : GameTest
 		Assert.Equal(8 + 1, Drawn("texture").Count(t => t == Scenes.Placeholder));
 		Run("gui 160 190");
 		Assert.Equal(3, Highscore().menu_show);
-		Run("gui 640 350", "gui 160 190");
+		Run("gui 640 350", "gui 170 340", "wait 0.1");
 		Assert.Equal(3, Highscore().menu_show);
+		Assert.Equal("Friend 1", Drawn("label")[2]);
+		Assert.Equal(0, Count("eval") + Count("wall post"));
 		Assert.Equal(1, Count("vk get friends"));
 
 		Global.num_monet = -5;

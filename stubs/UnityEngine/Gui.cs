@@ -24,7 +24,7 @@ namespace UnityEngine
 	public class GUISkin : Object { }
 
 	// The frame's event: the pointer in GUI pixels (relative to the window being drawn) and, on the
-	// frame the button went down, the click.
+	// frame the button went down, the click until a control uses it.
 	public class Event
 	{
 		public static Event current = new Event();
@@ -63,7 +63,9 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text)
 		{
 			Draw("button", position, text);
-			return Event.current.isMouse && Event.current.button == 0 && position.Contains(Event.current.mousePosition);
+			bool fired = Event.current.isMouse && Event.current.button == 0 && position.Contains(Event.current.mousePosition);
+			if (fired) Event.current.isMouse = false; // a button that fires uses the click
+			return fired;
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style = null) { Draw("label", position, text); }
