@@ -235,8 +235,8 @@ public class Highscore : MonoBehaviour {
 
         Global.social_game = 1;
 
-		SocialData gamestate = this.SM.SocialData[this.SM.UserId];
-		if (this.SM.SocialData.ContainsKey(this.SM.UserId))
+		SocialData gamestate;
+		if (this.SM.SocialData.TryGetValue(this.SM.UserId, out gamestate))
 		{
 
 			if (!one)
@@ -261,11 +261,10 @@ public class Highscore : MonoBehaviour {
 				}
 			}
 
+			Global.vk_id = gamestate.ViewerId;
+			Global.vk_name = gamestate.FormatName;
+			Global.vk_photo = gamestate.Photo;
 		}
-
-		Global.vk_id = gamestate.ViewerId;
-		Global.vk_name = gamestate.FormatName;
-		Global.vk_photo = gamestate.Photo;
 
 		if (GUI.Button(new Rect(5, Screen.height - 75, 100, 20), Global.str_priglasit))
 		{

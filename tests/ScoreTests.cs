@@ -107,12 +107,18 @@ public class ScoreTests : GameTest
 	public void SocialPanelShowsPlayerAndReachesVk()
 	{
 		Start();
+		SocialData player = SocialManager.Instance.SocialData["1"];
+		SocialManager.Instance.SocialData.Clear();
+		Run("wait 0.1", "gui 10 530");
+		Assert.Equal(0, Count("Exception"));
+		Assert.Equal(1, Count("vk invite friends"));
+		SocialManager.Instance.SocialData["1"] = player;
 		Run("global num_score 42", "wait 0.1");
 		Assert.Equal(1, Global.social_game);
 		Assert.Equal(new[] { "1", "Player One", Scenes.Placeholder }, new[] { Global.vk_id, Global.vk_name, Global.vk_photo });
 		Assert.Equal("Player One: 42 points", Drawn("label")[0]);
 		Run("gui 10 530", "gui 10 505");
-		Assert.Equal(1, Count("vk invite friends"));
+		Assert.Equal(2, Count("vk invite friends"));
 		Assert.Equal(1, Count("vk wall post: " + Global.str_send3));
 	}
 }
