@@ -708,9 +708,9 @@ public class match3 : MonoBehaviour {
                 {
                     Destroy(clchild.gameObject);
                 }
-                foreach (Transform newclchild in animateObject)
+                while (animateObject.childCount > 0)
                 {
-                    newclchild.parent = child.transform;
+                    animateObject.GetChild(0).parent = child.transform;
                 }
                 break;
             }
@@ -872,7 +872,7 @@ public class match3 : MonoBehaviour {
             // Проходим по объектам уничтожения
             foreach (Transform child in goZonaDestroy.transform)
             {
-                if (child.GetInstanceID() == oTransform.GetInstanceID())
+                if (!yesMAtch && child.GetInstanceID() == oTransform.GetInstanceID())
                 {
                     yesMAtch = true;
                     // Names mark bonus types, so they are swapped with the sprites. The bonus then
@@ -881,7 +881,7 @@ public class match3 : MonoBehaviour {
                     oTransform.name = PreviousBall.name;
                     PreviousBall.name = result;
                 }
-                if (child.GetInstanceID() == PreviousBall.transform.GetInstanceID())
+                if (!yesMAtch && child.GetInstanceID() == PreviousBall.transform.GetInstanceID())
                 {
                     yesMAtch = true;
                     string result = oTransform.name;

@@ -88,12 +88,16 @@ public class BoardTests : GameTest
 	[Fact]
 	public void SwapThatMatchesRemovesTheRun()
 	{
-		Board(With(0, "R R G R P O R G "));
+		Board(With(0, "R R GbR P O R G "));
+		((GameObject)Object.Instantiate(board.goPrefabBomb, Vector3.zero, Quaternion.identity)).transform.parent = At(2, 0).transform;
 		var before = Cells();
 		Drag(2, 0, 3, 0);
 		Pass();
 		Assert.Equal(new[] { (0, 0), (1, 0), (2, 0) }, Removed(before));
 		Assert.Equal(30, board.iAllScore);
+		Run("wait 1");
+		Assert.Equal("Bomb", At(3, 0).name);
+		Assert.Equal(new[] { "bubble", "bomb(Clone)" }, At(3, 0).transform.Cast<Transform>().Select(t => t.name));
 	}
 
 	[Fact]
